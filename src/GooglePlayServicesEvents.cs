@@ -111,7 +111,7 @@ public class GooglePlayServicesEvents
 		if (checkconnection)
 		{
 			// The connection check blocks on a network request.
-			hasconnection = ZombieGooglePlayGames.Instance.HasConnection ();
+			hasconnection = GooglePlayServicesHandler.Instance.HasConnection ();
 		}
 		Debug.Log ("hasconnection");
 		if (Social.Active.localUser.authenticated)

@@ -99,6 +99,8 @@ public class GooglePlayServicesHandler : MonoBehaviour
     bool _waiting = false;
     [SerializeField]
     float _timeout = 15f;
+    [SerializeField]
+    string _connectionCheckUrl = "http://www.google.com";
 
     LoginDelegate _Ext_LoginCallback = null;
 
@@ -331,7 +333,7 @@ public class GooglePlayServicesHandler : MonoBehaviour
             // Opens a blocking HTTP request on the calling thread; any exception counts as
             // offline.
             using (var client = new System.Net.WebClient())
-            using (client.OpenRead("http://www.google.com"))
+            using (client.OpenRead(_connectionCheckUrl))
             {
                 return true;
             }

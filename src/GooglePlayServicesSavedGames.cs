@@ -11,7 +11,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 {
 	public void ShowSavedGames()
 	{
-		Cloud.Instance.ShowSavedGames();
+		GooglePlayServicesCloud.Instance.ShowSavedGames();
 	}
 	
 	#region Properties
@@ -74,10 +74,27 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Writes what loadCallback reads: the date string, then the store's and Configuration's data,
+	/// each after its length. The description starts with the date string.
+	/// </summary>
 	public void Save(LoginDelegate pCallback)
 	{
 		_Ext_SaveCallback = pCallback;
 		InitTimeout();
+		
+		string dateString = DateTime.Now.ToBinary().ToString();
+		byte[] storeData = ZombieStore.instance.SerializeToByteArray();
+		byte[] configurationData = Configuration.Instance.SerializeToByteArray();
+		MemoryStream pstream = new MemoryStream();
+		BinaryWriter writer = new BinaryWriter(pstream);
+		writer.Write(dateString);
+		writer.Write(storeData.Length);
+		writer.Write(storeData);
+		writer.Write(configurationData.Length);
+		writer.Write(configurationData);
+		
+		GooglePlayServicesCloud.Instance.SaveGame(pstream.ToArray(), TimeSpan.FromSeconds(Time.time), dateString, saveCallback);
 	}
 	
 	private void saveCallback(bool pValue)
@@ -119,6 +136,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 		}
 		
 		_Ext_openGameCallback = pOpenSavedGamecallback;
+		GooglePlayServicesCloud.Instance.OpenSavedGame(openSavedGameCallback);
 	}
 	
 	public struct sSavedGameData
@@ -182,6 +200,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 	{
 		_Ext_loadCallback = pCallback;
 		InitTimeout();
+		GooglePlayServicesCloud.Instance.LoadGameData(loadCallback);
 	}
 	
 	private void loadCallback(byte[] pArray)
@@ -226,6 +245,8 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 	
 	public void ProcessSavedData(sSavedGameData pSavedGameData)
 	{
+		ZombieStore.instance.Deserialize(pSavedGameData.StoreData);
+		Configuration.Instance.Deserialize(pSavedGameData.ConfigurationData);
 	}
 	
 	#endregion

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Market;
-using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 
@@ -136,6 +135,8 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 		{
 			OffersButton.SetActive (false);
 		}
+
+		InitializeOffersTimer ();
 	}
 
 	void OnDestroy()
@@ -152,7 +153,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 			confirm.SetActive (false);
 			moneyBar.SetActive(FindObjectOfType<UpdateLabelMoney>() == null);
 
-			ZombieGooglePlayGames.Instance.GetPlayerStatType (OrderStoreProducts);
+			GooglePlayServicesHandler.Instance.PlayerStats.GetPlayerStatType (OrderStoreProducts);
 
 			touchEnabled = true;
 
@@ -888,7 +889,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 		Store.SetActive (false);
 
 		StartCoroutine (ShowProductDetailsAsync ());
-		ZombieGooglePlayGames.Instance.GetPlayerStatType (OrderStoreProducts);
+		GooglePlayServicesHandler.Instance.PlayerStats.GetPlayerStatType (OrderStoreProducts);
 
 		Store.SetActive (true);
 

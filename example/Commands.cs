@@ -1,0 +1,254 @@
+// The host's part: the commands the example reads, one a line, and what it prints of them.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Linq.Expressions;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Commands
+{
+	public const string Help = "frames N [dt] | seconds S | send OBJECT METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY VALUE|now+SECONDS | show OBJECT | quit";
+	private const float FrameTime = 1f / 30f;
+
+	public static void Execute(string line)
+	{
+		string[] words = Split(line);
+		if (words.Length == 0)
+			return;
+		try
+		{
+			switch (words[0])
+			{
+			case "frames":
+				SceneHost.Run(int.Parse(words[1]), words.Length > 2 ? Number(words[2]) : FrameTime);
+				break;
+			case "seconds":
+				for (float t = 0f; t < Number(words[1]); t += FrameTime)
+				{
+					SceneHost.Frame(FrameTime);
+					Thread.Sleep((int)(FrameTime * 1000f));
+				}
+				break;
+			case "send":
+				Send(Scene.Find(words[1]), words[2], words);
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+				break;
+			case "touch":
+				Touch[] touches = new Touch[words.Length - 1];
+				for (int i = 1; i < words.Length; ++i)
+				{
+					string[] v = words[i].Split(',');
+					touches[i - 1].fingerId = i - 1;
+					touches[i - 1].position = new Vector3(Number(v[0]), Number(v[1]), 0f);
+					touches[i - 1].deltaPosition = new Vector3(Number(v[2]), Number(v[3]), 0f);
+					touches[i - 1].phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), v[4]);
+				}
+				Input.SetTouches(touches);
+				break;
+			case "axis":
+				Input.SetAxis(words[1], Number(words[2]));
+				break;
+			case "pref":
+				int number;
+				if (words[2].StartsWith("now"))
+					PlayerPrefs.SetString(words[1], DateTime.Now.AddSeconds(Number(words[2].Substring(3))).ToBinary().ToString());
+				else if (int.TryParse(words[2], out number))
+					PlayerPrefs.SetInt(words[1], number);
+				else
+					PlayerPrefs.SetString(words[1], words[2]);
+				break;
+			case "show":
+				Show(Scene.Find(words[1]), string.Empty);
+				break;
+			default:
+				Console.WriteLine(Help);
+				break;
+			}
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("Error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+		}
+	}
+
+	private static string[] Split(string line)
+	{
+		System.Collections.Generic.List<string> words = new System.Collections.Generic.List<string>();
+		StringBuilder word = null;
+		bool quoted = false;
+		foreach (char c in line)
+		{
+			if (c == '"')
+			{
+				quoted = !quoted;
+				if (word == null)
+					word = new StringBuilder();
+			}
+			else if (char.IsWhiteSpace(c) && !quoted)
+			{
+				if (word != null)
+					words.Add(word.ToString());
+				word = null;
+			}
+			else
+			{
+				if (word == null)
+					word = new StringBuilder();
+				word.Append(c);
+			}
+		}
+		if (word != null)
+			words.Add(word.ToString());
+		return words.ToArray();
+	}
+
+	private static float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// Calls the method by name on the object's components, at any visibility, as the game's buttons
+	/// do: the first form whose parameters the arguments convert to; optional ones left out.
+	/// </summary>
+	private static void Send(GameObject target, string method, string[] words)
+	{
+		int given = words.Length - 3;
+		foreach (Component c in target.GetComponentsInChildren<Component>(true))
+		{
+			if (c.gameObject != target)
+				continue;
+			for (Type t = c.GetType(); t != null; t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					ParameterInfo[] parameters = m.GetParameters();
+					if (m.Name != method || given > parameters.Length || (given < parameters.Length && !parameters[given].IsOptional))
+						continue;
+					object[] args = new object[parameters.Length];
+					bool converted = true;
+					for (int i = 0; i < parameters.Length && converted; ++i)
+						converted = i < given ? Convert(words[3 + i], parameters[i], out args[i]) : (args[i] = parameters[i].DefaultValue) != null || true;
+					if (!converted)
+						continue;
+					object result = m.Invoke(m.IsStatic ? null : c, args);
+					Console.WriteLine(method + (m.ReturnType == typeof(void) ? " done" : " returned " + Format(result, 2)));
+					return;
+				}
+			}
+		}
+		Console.WriteLine("No method " + method + " on " + target.name + " takes those arguments");
+	}
+
+	private static bool Convert(string word, ParameterInfo parameter, out object value)
+	{
+		Type type = parameter.ParameterType;
+		value = null;
+		try
+		{
+			if (type == typeof(string))
+				value = word;
+			else if (type.IsEnum)
+				value = Enum.Parse(type, word);
+			else if (type == typeof(bool))
+				value = bool.Parse(word);
+			else if (type.IsPrimitive)
+				value = System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+			else if (typeof(Delegate).IsAssignableFrom(type))
+				value = Printer(type, parameter.Name);
+			else if (type == typeof(GameObject))
+				value = Scene.Find(word);
+			else if (type == typeof(Transform))
+				value = Scene.Find(word).transform;
+			else if (type == typeof(DragEventArgs))
+			{
+				DragEventArgs drag = new DragEventArgs();
+				drag.deltaPosition = new Vector3(Number(word), 0f, 0f);
+				value = drag;
+			}
+			return value != null;
+		}
+		catch (Exception)
+		{
+			return false;
+		}
+	}
+
+	/// <summary>
+	/// A callback that prints what it receives.
+	/// </summary>
+	private static Delegate Printer(Type type, string name)
+	{
+		ParameterInfo[] parameters = type.GetMethod("Invoke").GetParameters();
+		ParameterExpression[] inputs = new ParameterExpression[parameters.Length];
+		Expression[] boxed = new Expression[parameters.Length];
+		for (int i = 0; i < parameters.Length; ++i)
+		{
+			inputs[i] = Expression.Parameter(parameters[i].ParameterType);
+			boxed[i] = Expression.Convert(inputs[i], typeof(object));
+		}
+		MethodInfo received = typeof(Commands).GetMethod("Received", BindingFlags.Static | BindingFlags.NonPublic);
+		Expression body = Expression.Call(received, Expression.Constant(name), Expression.NewArrayInit(typeof(object), boxed));
+		return Expression.Lambda(type, body, inputs).Compile();
+	}
+
+	private static void Received(string name, object[] values)
+	{
+		string[] shown = new string[values.Length];
+		for (int i = 0; i < values.Length; ++i)
+			shown[i] = Format(values[i], 2);
+		Console.WriteLine(name + " received " + string.Join(", ", shown));
+	}
+
+	private static string Format(object value, int depth)
+	{
+		if (value == null)
+			return "null";
+		Type type = value.GetType();
+		if (value is string || type.IsPrimitive || type.IsEnum || value is TimeSpan || value is DateTime)
+			return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+		if (value is UnityEngine.Object)
+			return ((UnityEngine.Object)value).name;
+		if (depth == 0)
+			return type.Name;
+		StringBuilder text = new StringBuilder();
+		if (value is IEnumerable)
+		{
+			foreach (object item in (IEnumerable)value)
+				text.Append(text.Length == 0 ? "[" : ", ").Append(Format(item, depth - 1));
+			return text.Length == 0 ? "[]" : text.Append("]").ToString();
+		}
+		foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+			text.Append(text.Length == 0 ? "{" : ", ").Append(field.Name).Append('=').Append(Format(field.GetValue(value), depth - 1));
+		foreach (PropertyInfo property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (property.GetIndexParameters().Length == 0)
+				text.Append(text.Length == 0 ? "{" : ", ").Append(property.Name).Append('=').Append(Format(property.GetValue(value), depth - 1));
+		}
+		return text.Length == 0 ? type.Name : text.Append("}").ToString();
+	}
+
+	private static void Show(GameObject go, string indent)
+	{
+		StringBuilder line = new StringBuilder(indent).Append(go.name);
+		if (!go.activeSelf)
+			line.Append(" (inactive)");
+		line.Append(' ').Append(go.transform.localPosition);
+		if (go.transform.localRotation != Quaternion.identity)
+			line.Append(" rotation ").Append(go.transform.eulerAngles);
+		TextMesh text = go.GetComponent<TextMesh>();
+		if (text != null)
+			line.Append(" text \"").Append(text.text).Append("\" ").Append(text.color);
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled)
+			line.Append(" collider off");
+		Console.WriteLine(line);
+		for (int i = 0; i < go.transform.childCount; ++i)
+			Show(go.transform.GetChild(i).gameObject, indent + "  ");
+	}
+}

@@ -1,0 +1,6 @@
+public enum eCarUpgradeType
+{
+	CarUpgrade0,
+	CarUpgrade1,
+	CarUpgrade2
+}

@@ -1,0 +1,8 @@
+public enum ePlayerStatType
+{
+	uncategorized = 0,
+	churner,
+	noSpender,
+	lowNPSpenders,
+	highNPSpenders
+}

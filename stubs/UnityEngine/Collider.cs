@@ -1,0 +1,8 @@
+// Stand-in for Unity's engine: a collider (fields only).
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled = true;
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity's engine: a coroutine pause in game time.
+namespace UnityEngine
+{
+	public class WaitForSeconds
+	{
+		internal float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+}
