@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class Commands
 {
-	public const string Help = "frames N [dt] | seconds S | send OBJECT METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY VALUE|now+SECONDS | show OBJECT | quit";
+	public const string Help = "frames N [dt] | seconds S | send OBJECT|CLASS [MEMBER.]METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY VALUE|now+SECONDS | console stats CHURN SPEND PURCHASES | console milestone QUEST | console pick RESULT [QUEST] | show OBJECT | quit";
 	private const float FrameTime = 1f / 30f;
 
 	public static void Execute(string line)
@@ -33,7 +33,10 @@ public static class Commands
 				}
 				break;
 			case "send":
-				Send(Scene.Find(words[1]), words[2], words);
+				Send(words[1], words[2], words);
+				break;
+			case "console":
+				Console(words);
 				break;
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -66,13 +69,13 @@ public static class Commands
 				Show(Scene.Find(words[1]), string.Empty);
 				break;
 			default:
-				Console.WriteLine(Help);
+				System.Console.WriteLine(Help);
 				break;
 			}
 		}
 		catch (Exception e)
 		{
-			Console.WriteLine("Error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+			System.Console.WriteLine("Error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
 		}
 	}
 
@@ -113,17 +116,69 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// Calls the method by name on the object's components, at any visibility, as the game's buttons
-	/// do: the first form whose parameters the arguments convert to; optional ones left out.
+	/// What the games service's console would set: the player's stats, a quest's milestone
+	/// completed, the player's pick in the quests screen.
 	/// </summary>
-	private static void Send(GameObject target, string method, string[] words)
+	private static void Console(string[] words)
+	{
+		GooglePlayGames.PlayGamesPlatform service = GooglePlayGames.PlayGamesPlatform.Instance;
+		if (words[1] == "stats")
+		{
+			service.Stats = new GooglePlayGames.BasicApi.PlayerStats();
+			if (words[2] != "-")
+				service.Stats.ChurnProbability = Number(words[2]);
+			if (words[3] != "-")
+				service.Stats.SpendPercentile = Number(words[3]);
+			if (words[4] != "-")
+				service.Stats.NumberOfPurchases = int.Parse(words[4]);
+		}
+		else if (words[1] == "milestone")
+			FindQuest(words[2]).Milestone.State = GooglePlayGames.BasicApi.Quests.MilestoneState.CompletedNotClaimed;
+		else
+		{
+			service.QuestScreenResult = (GooglePlayGames.BasicApi.Quests.QuestUiResult)Enum.Parse(typeof(GooglePlayGames.BasicApi.Quests.QuestUiResult), words[2]);
+			service.QuestScreenQuest = words.Length > 3 ? FindQuest(words[3]) : null;
+			service.QuestScreenMilestone = words.Length > 3 ? FindQuest(words[3]).Milestone : null;
+		}
+	}
+
+	private static GooglePlayGames.BasicApi.Quests.Quest FindQuest(string id)
+	{
+		foreach (GooglePlayGames.BasicApi.Quests.Quest quest in GooglePlayGames.PlayGamesPlatform.Instance.AllQuests)
+		{
+			if (quest.Id == id || quest.Milestone.Id == id)
+				return quest;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Calls the method by name on the object's components (or a class's static method), at any
+	/// visibility, as the game's buttons do: the first form whose parameters the arguments convert
+	/// to; optional ones left out. "Member.Method" calls it on what that member holds.
+	/// </summary>
+	private static void Send(string name, string method, string[] words)
 	{
 		int given = words.Length - 3;
-		foreach (Component c in target.GetComponentsInChildren<Component>(true))
+		GameObject target = Scene.Find(name);
+		System.Collections.Generic.List<object> owners = new System.Collections.Generic.List<object>();
+		if (target == null)
+			owners.Add(typeof(GuiBehaviour).Assembly.GetType(name));
+		else
+			owners.AddRange(target.GetComponentsInChildren<Component>(true));
+		string[] path = method.Split('.');
+		method = path[path.Length - 1];
+		foreach (object owner in owners)
 		{
-			if (c.gameObject != target)
+			object c = owner;
+			for (int i = 0; i < path.Length - 1 && c != null; ++i)
+			{
+				PropertyInfo member = c.GetType().GetProperty(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				c = member == null ? null : member.GetValue(c);
+			}
+			if (c == null || (c is Component && ((Component)c).gameObject != target))
 				continue;
-			for (Type t = c.GetType(); t != null; t = t.BaseType)
+			for (Type t = c as Type ?? c.GetType(); t != null; t = t.BaseType)
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -136,13 +191,15 @@ public static class Commands
 						converted = i < given ? Convert(words[3 + i], parameters[i], out args[i]) : (args[i] = parameters[i].DefaultValue) != null || true;
 					if (!converted)
 						continue;
+					if (c is Type && !m.IsStatic)
+						continue;
 					object result = m.Invoke(m.IsStatic ? null : c, args);
-					Console.WriteLine(method + (m.ReturnType == typeof(void) ? " done" : " returned " + Format(result, 2)));
+					System.Console.WriteLine(method + (m.ReturnType == typeof(void) ? " done" : " returned " + Format(result, 2)));
 					return;
 				}
 			}
 		}
-		Console.WriteLine("No method " + method + " on " + target.name + " takes those arguments");
+		System.Console.WriteLine("No method " + method + " on " + name + " takes those arguments");
 	}
 
 	private static bool Convert(string word, ParameterInfo parameter, out object value)
@@ -165,6 +222,20 @@ public static class Commands
 				value = Scene.Find(word);
 			else if (type == typeof(Transform))
 				value = Scene.Find(word).transform;
+			else if (type == typeof(TimeSpan))
+				value = TimeSpan.Parse(word, CultureInfo.InvariantCulture);
+			else if (type == typeof(byte[]))
+				value = Encoding.UTF8.GetBytes(word);
+			else if (type == typeof(Vector3) || type == typeof(Quaternion))
+			{
+				string[] v = word.Split(',');
+				Vector3 vector = new Vector3(Number(v[0]), Number(v[1]), Number(v[2]));
+				value = type == typeof(Vector3) ? (object)vector : Quaternion.Euler(vector);
+			}
+			else if (type == typeof(GooglePlayGames.BasicApi.Quests.IQuest))
+				value = FindQuest(word);
+			else if (type == typeof(GooglePlayGames.BasicApi.Quests.IQuestMilestone))
+				value = FindQuest(word).Milestone;
 			else if (type == typeof(DragEventArgs))
 			{
 				DragEventArgs drag = new DragEventArgs();
@@ -202,7 +273,7 @@ public static class Commands
 		string[] shown = new string[values.Length];
 		for (int i = 0; i < values.Length; ++i)
 			shown[i] = Format(values[i], 2);
-		Console.WriteLine(name + " received " + string.Join(", ", shown));
+		System.Console.WriteLine(name + " received " + string.Join(", ", shown));
 	}
 
 	private static string Format(object value, int depth)
@@ -212,6 +283,8 @@ public static class Commands
 		Type type = value.GetType();
 		if (value is string || type.IsPrimitive || type.IsEnum || value is TimeSpan || value is DateTime)
 			return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+		if (value is byte[])
+			return "bytes \"" + Encoding.UTF8.GetString((byte[])value) + "\"";
 		if (value is UnityEngine.Object)
 			return ((UnityEngine.Object)value).name;
 		if (depth == 0)
@@ -247,7 +320,7 @@ public static class Commands
 		Collider collider = go.GetComponent<Collider>();
 		if (collider != null && !collider.enabled)
 			line.Append(" collider off");
-		Console.WriteLine(line);
+		System.Console.WriteLine(line);
 		for (int i = 0; i < go.transform.childCount; ++i)
 			Show(go.transform.GetChild(i).gameObject, indent + "  ");
 	}

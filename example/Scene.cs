@@ -17,6 +17,13 @@ public static class Scene
 		SceneHost.Unload();
 		roots.Clear();
 		GooglePlayGames.PlayGamesPlatform.Reset();
+		GooglePlayGames.OtherPlayer rival = new GooglePlayGames.OtherPlayer("rival", "Rival");
+		rival.Scores["board"] = 700;
+		GooglePlayGames.OtherPlayer champion = new GooglePlayGames.OtherPlayer("champion", "Champion");
+		champion.Scores["board"] = 1500;
+		GooglePlayGames.PlayGamesPlatform.Instance.OtherPlayers.Add(rival);
+		GooglePlayGames.PlayGamesPlatform.Instance.OtherPlayers.Add(champion);
+		GooglePlayGames.PlayGamesPlatform.Instance.AllQuests.Add(new GooglePlayGames.BasicApi.Quests.Quest("quest1", "Kill 100 zombies", new DateTime(2030, 1, 1), "milestone1"));
 		BxAds.GetInstance().rewardedAdAvailable = true;
 		Application.isPlaying = true;
 
