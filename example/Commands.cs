@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class Commands
 {
-	public const string Help = "frames N [dt] | seconds S | send OBJECT|CLASS [MEMBER.]METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY VALUE|now+SECONDS | console stats CHURN SPEND PURCHASES | console milestone QUEST | console pick RESULT [QUEST] | show OBJECT | quit";
+	public const string Help = "frames N [dt] | seconds S | send OBJECT|CLASS [MEMBER.]METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY [VALUE|now+SECONDS] | console stats CHURN SPEND PURCHASES | console milestone QUEST | console pick RESULT [QUEST] | show OBJECT | quit";
 	private const float FrameTime = 1f / 30f;
 
 	public static void Execute(string line)
@@ -58,7 +58,9 @@ public static class Commands
 				break;
 			case "pref":
 				int number;
-				if (words[2].StartsWith("now"))
+				if (words.Length == 2)
+					System.Console.WriteLine(words[1] + " = " + (PlayerPrefs.GetString(words[1], null) ?? PlayerPrefs.GetInt(words[1]).ToString()));
+				else if (words[2].StartsWith("now"))
 					PlayerPrefs.SetString(words[1], DateTime.Now.AddSeconds(Number(words[2].Substring(3))).ToBinary().ToString());
 				else if (int.TryParse(words[2], out number))
 					PlayerPrefs.SetInt(words[1], number);

@@ -25,6 +25,7 @@ public static class Scene
 		GooglePlayGames.PlayGamesPlatform.Instance.OtherPlayers.Add(champion);
 		GooglePlayGames.PlayGamesPlatform.Instance.AllQuests.Add(new GooglePlayGames.BasicApi.Quests.Quest("quest1", "Kill 100 zombies", new DateTime(2030, 1, 1), "milestone1"));
 		BxAds.GetInstance().rewardedAdAvailable = true;
+		BxAds.GetInstance().adsRemoved = false;
 		Application.isPlaying = true;
 
 		List<GameObject> active = new List<GameObject>();
@@ -43,7 +44,7 @@ public static class Scene
 		Set(handler, "_PlayerStats", services.AddComponent<GooglePlayServicesPlayerStats>());
 		Set(handler, "_savedGames", services.AddComponent<GooglePlayServicesSavedGames>());
 		Set(handler, "_connectionCheckUrl", ConnectionCheck.Url);
-		services.AddComponent<GooglePlayServicesCloud>();
+		Root("GooglePlayServicesCloud", active).AddComponent<GooglePlayServicesCloud>();
 		services.AddComponent<GooglePlusButton>();
 
 		GameObject car = Root("Car", active);

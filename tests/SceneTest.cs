@@ -13,7 +13,18 @@ public abstract class SceneTest
 {
 	protected SceneTest()
 	{
-		PlayerPrefs.DeleteAll();
+		Load(false);
+	}
+
+	/// <summary>
+	/// Unloads the scene (the store saves as it goes), then builds it again, on the same PlayerPrefs
+	/// or on empty ones.
+	/// </summary>
+	protected static void Load(bool keepPrefs)
+	{
+		SceneHost.Unload();
+		if (!keepPrefs)
+			PlayerPrefs.DeleteAll();
 		Scene.Build();
 		Configuration.Instance.currentCulture = CultureInfo.InvariantCulture;
 		Frames(1);

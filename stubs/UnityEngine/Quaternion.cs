@@ -67,7 +67,9 @@ namespace UnityEngine
 		private static float Wrap(float angle)
 		{
 			angle %= 360f;
-			return angle < 0f ? angle + 360f : angle;
+			if (angle < 0f)
+				angle += 360f;
+			return angle >= 360f ? 0f : angle;
 		}
 
 		public static Quaternion Inverse(Quaternion q)
