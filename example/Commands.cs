@@ -10,8 +10,9 @@ using UnityEngine;
 
 public static class Commands
 {
-	public const string Help = "frames N [dt] | seconds S | send OBJECT|CLASS [MEMBER.]METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY [VALUE|now+SECONDS] | console stats CHURN SPEND PURCHASES | console milestone QUEST | console pick RESULT [QUEST] | show OBJECT | quit";
+	public const string Help = "frames N [dt] | seconds S | send OBJECT|CLASS [MEMBER.]METHOD [ARGS...] | key KEY | touch [x,y,dx,dy,PHASE ...] | axis NAME VALUE | pref KEY [VALUE|now+SECONDS] | reload | console stats CHURN SPEND PURCHASES | console milestone QUEST | console pick RESULT [QUEST] | show OBJECT | quit";
 	private const float FrameTime = 1f / 30f;
+	private static object last;
 
 	public static void Execute(string line)
 	{
@@ -34,6 +35,9 @@ public static class Commands
 				break;
 			case "send":
 				Send(words[1], words[2], words);
+				break;
+			case "reload":
+				Scene.Build();
 				break;
 			case "console":
 				Console(words);
@@ -196,6 +200,7 @@ public static class Commands
 					if (c is Type && !m.IsStatic)
 						continue;
 					object result = m.Invoke(m.IsStatic ? null : c, args);
+					last = result;
 					System.Console.WriteLine(method + (m.ReturnType == typeof(void) ? " done" : " returned " + Format(result, 2)));
 					return;
 				}
@@ -210,8 +215,16 @@ public static class Commands
 		value = null;
 		try
 		{
-			if (type == typeof(string))
+			if (word == "last" && type.IsInstanceOfType(last))
+				value = last;
+			else if (type == typeof(string))
 				value = word;
+			else if (type == typeof(string[]))
+				value = word.Split(',');
+			else if (typeof(Market.Product).IsAssignableFrom(type))
+				value = ZombieStore.instance.FindProduct(word);
+			else if (type == typeof(Market.Currency))
+				value = ZombieStore.instance.FindCurrency(word);
 			else if (type.IsEnum)
 				value = Enum.Parse(type, word);
 			else if (type == typeof(bool))
@@ -319,6 +332,9 @@ public static class Commands
 		TextMesh text = go.GetComponent<TextMesh>();
 		if (text != null)
 			line.Append(" text \"").Append(text.text).Append("\" ").Append(text.color);
+		SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+		if (sprite != null && sprite.sprite != null)
+			line.Append(" sprite ").Append(sprite.sprite.name);
 		Collider collider = go.GetComponent<Collider>();
 		if (collider != null && !collider.enabled)
 			line.Append(" collider off");

@@ -190,8 +190,8 @@ public static class Scene
 
 	/// <summary>
 	/// Fills each empty serialized reference: a child object (with a blank sprite, and a collider
-	/// for a plain object), a component on a child, or a blank asset; arrays get five of them,
-	/// storeProducts six.
+	/// for a plain object), a component on a child, or a blank asset named as its field; arrays get
+	/// five of them, storeProducts six. A Transform (a layout position) is set apart on x.
 	/// </summary>
 	private static void Fill(Component c)
 	{
@@ -220,18 +220,24 @@ public static class Scene
 	private static object Make(GameObject parent, string name, Type type)
 	{
 		if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
-			return Activator.CreateInstance(type);
+		{
+			UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(type);
+			asset.name = name;
+			return asset;
+		}
 		GameObject child = Child(parent, name, type == typeof(GameObject) || type == typeof(Transform) ? null : type);
 		if (type == typeof(GameObject))
 			return child;
-		return type == typeof(Transform) ? (object)child.transform : child.GetComponent(type);
+		if (type != typeof(Transform))
+			return child.GetComponent(type);
+		child.transform.localPosition = new Vector3(parent.transform.childCount, 0f, 0f);
+		return child.transform;
 	}
 
 	private static GameObject Child(GameObject parent, string name, Type component)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.parent = parent.transform;
-		child.transform.localPosition = new Vector3(parent.transform.childCount, 0f, 0f);
 		bool text = component != null && (component == typeof(TextMesh) || component == typeof(MultilanguageTextMesh));
 		if (text)
 			child.AddComponent<MeshRenderer>();
