@@ -200,7 +200,8 @@ public static class Commands
 					if (c is Type && !m.IsStatic)
 						continue;
 					object result = m.Invoke(m.IsStatic ? null : c, args);
-					last = result;
+					if (m.ReturnType != typeof(void))
+						last = result;
 					System.Console.WriteLine(method + (m.ReturnType == typeof(void) ? " done" : " returned " + Format(result, 2)));
 					return;
 				}

@@ -43,7 +43,7 @@ public static class Scene
 		GooglePlayServicesHandler handler = services.AddComponent<GooglePlayServicesHandler>();
 		Set(handler, "_PlayerStats", services.AddComponent<GooglePlayServicesPlayerStats>());
 		Set(handler, "_savedGames", services.AddComponent<GooglePlayServicesSavedGames>());
-		Set(handler, "_connectionCheckUrl", ConnectionCheck.Url);
+		Set(handler, "_connectionCheckUrl", Environment.GetEnvironmentVariable("CONNECTION_CHECK_URL") ?? ConnectionCheck.Url);
 		Root("GooglePlayServicesCloud", active).AddComponent<GooglePlayServicesCloud>();
 		services.AddComponent<GooglePlusButton>();
 
