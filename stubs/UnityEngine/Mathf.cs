@@ -33,10 +33,5 @@ namespace UnityEngine
 		{
 			return a + (b - a) * Clamp01(t);
 		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Max(1E-06f * Max(Math.Abs(a), Math.Abs(b)), 1.1E-44f * 8f);
-		}
 	}
 }
