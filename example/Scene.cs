@@ -2,6 +2,7 @@
 // name or type is made, every serialized field is filled (a blank child or placeholder asset for a
 // reference, explicit values where the game needs them), then the objects are activated.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Market;
@@ -54,8 +55,8 @@ public static class Scene
 		Root("Wrong", active).AddComponent<wrong>();
 		Root("Menu", active).AddComponent<GuiBehaviour>();
 
-		GameObject storeScreen = Root("StoreScreen", null);
-		storeScreen.AddComponent<GuiStoreController>();
+		GameObject storeScreen = Root("StoreScreen", active);
+		GuiStoreController storeController = storeScreen.AddComponent<GuiStoreController>();
 		storeScreen.AddComponent<GuiAnimationSides>();
 		Root("StarterPack", null).AddComponent<StarterPack>();
 		Root("Popup", null).AddComponent<GUIPopup>();
@@ -73,6 +74,7 @@ public static class Scene
 
 		foreach (GameObject go in active)
 			go.SetActive(true);
+		storeController.StartCoroutine(HideAfterStart(storeController));
 		GameObject.Find("Menu").GetComponent<GuiBehaviour>().SetGuiActive(true);
 	}
 
@@ -125,6 +127,17 @@ public static class Scene
 			new ZombieProduct("pulse", "", "Tesla pulse", "Clears zombies around", 0, 2000)
 		});
 		Set(zombieStore, "currencies", new Currency[] { new Currency("Cash", 0), new Currency("GiftBox", 0), new Currency("SpentBoxes", 0) });
+	}
+
+	/// <summary>
+	/// The store screen is placed in the scene active, so that its Start runs with the first frame
+	/// (the starter-pack window starts there); then it is hidden until something shows it.
+	/// </summary>
+	private static IEnumerator HideAfterStart(GuiBehaviour screen)
+	{
+		yield return null;
+		if (!screen.inputActive)
+			screen.gameObject.SetActive(false);
 	}
 
 	private static GameObject Root(string name, List<GameObject> active)

@@ -229,6 +229,7 @@ public class ScreenTests : SceneTest
 		PlayerPrefs.SetInt("StarterPackInitialized", 1);
 		PlayerPrefs.SetString("StarterPackFirstDayTime", DateTime.Now.AddDays(-6.9).ToBinary().ToString());
 		PlayerPrefs.SetString("StarterPackExpirationDayTime", DateTime.Now.AddSeconds(0.5).ToBinary().ToString());
+		Load(true);
 		OpenStore();
 		Assert.Equal("0m 0s ", Text("StoreScreen/Starter2Text"));
 		Assert.True(Active("StoreScreen/OffersButton"));
@@ -280,10 +281,9 @@ public class ScreenTests : SceneTest
 	[Fact]
 	public void StarterPackPopupShowsTheTimeLeftAndClosesWhenItRunsOut()
 	{
-		PlayerPrefs.SetString("StarterPackExpirationDayTime", DateTime.Now.AddDays(3).AddMinutes(-1).ToBinary().ToString());
 		Send("StarterPack ShowPopup 1");
 		Assert.True(Active("StarterPack/Starter1") && !Active("StarterPack/Starter2"));
-		Assert.Equal("2d 23h ", Text("StarterPack/Starter1Text"));
+		Assert.Equal("6d 23h ", Text("StarterPack/Starter1Text"));
 		Frames(5);
 		Assert.Equal("$4.99", Text("StarterPack/starter1price"));
 		Send("StarterPack btn_starter1OnClick");
