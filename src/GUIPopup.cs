@@ -319,18 +319,18 @@ public class GUIPopup : GuiBehaviour
 				{
 					Gifts[i].GetComponent<SpriteRenderer>().sprite=GiftStatus[0];
 					DayText[i].color=Color.black;
-					DayText[i].text+=(i+1);
+					DayText[i].text=(i+1).ToString();
 				}
 				else if(i == _day-1)
 				{
 					Gifts[i].GetComponent<SpriteRenderer>().sprite=GiftStatus[1];
-					DayText[i].text+=(i+1);
+					DayText[i].text=(i+1).ToString();
 					DayText[i].color=Color.red;
 				}
 				else
 				{
 					Gifts[i].GetComponent<SpriteRenderer>().sprite=GiftStatus[2];
-					DayText[i].text+=(i+1);
+					DayText[i].text=(i+1).ToString();
 					DayText[i].color=Color.red;
 				}
 			}

@@ -73,9 +73,11 @@ public class GooglePlayServicesCloud : MonoBehaviour
         savedGameClient.OpenWithAutomaticConflictResolution("FilenameSaved", DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime,
             (SavedGameRequestStatus status, ISavedGameMetadata game) =>
             {
-                // The open status is not checked here; the read proceeds with whatever game object
-                // came back.
-                savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
+                // A failed open is answered as a failed read.
+                if (status == SavedGameRequestStatus.Success)
+                    savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
+                else
+                    OnSavedGameDataRead(status, null);
             }
             );
     }
@@ -86,13 +88,13 @@ public class GooglePlayServicesCloud : MonoBehaviour
     {
         if (status == SavedGameRequestStatus.Success)
         {
-            // On failure the stored data keeps its previous value and the callback is not invoked.
             _data = data;
             _getArraySavedDelegate(_data);
         }
         else
         {
-
+            // On failure the stored data keeps its previous value and the callback gets null.
+            _getArraySavedDelegate(null);
         }
     }
 
@@ -114,8 +116,11 @@ public class GooglePlayServicesCloud : MonoBehaviour
 
 
                 SavedGameMetadataUpdate updatedMetadata = builder.Build();
-                // The open status is not checked before committing.
-                savedGameClient.CommitUpdate(game, updatedMetadata, savedData, OnSavedGameWritten);
+                // A failed open is answered as a failed write.
+                if (status == SavedGameRequestStatus.Success)
+                    savedGameClient.CommitUpdate(game, updatedMetadata, savedData, OnSavedGameWritten);
+                else
+                    OnSavedGameWritten(status, game);
             }
             );
     }

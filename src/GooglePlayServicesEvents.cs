@@ -113,13 +113,15 @@ public class GooglePlayServicesEvents
 			// The connection check blocks on a network request.
 			hasconnection = GooglePlayServicesHandler.Instance.HasConnection ();
 		}
-		Debug.Log ("hasconnection");
-		if (Social.Active.localUser.authenticated)
+		Debug.Log (hasconnection ? "hasconnection" : "!hasconnection");
+		// Offline, nothing is fetched and the callback gets an empty list.
+		if (!hasconnection)
+			_GetQuestsCallback(new List<IQuest>());
+		else if (Social.Active.localUser.authenticated)
 		{
 			Debug.Log ("authenticated");
 			PlayGamesPlatform.Instance.Quests.FetchMatchingState(DataSource.ReadCacheOrNetwork, QuestFetchFlags.All, GetQuestsCallback);
 		}
-		Debug.Log ("!hasconnection");
 	}  
 
 	void GetQuestsCallback(ResponseStatus status, List<IQuest> list)

@@ -97,6 +97,7 @@ public class GooglePlayServicesHandler : MonoBehaviour
     bool _Editorlogued = true;
     float _timer = 0f;
     bool _waiting = false;
+    Coroutine _timeoutRoutine = null;
     [SerializeField]
     float _timeout = 15f;
     [SerializeField]
@@ -118,7 +119,10 @@ public class GooglePlayServicesHandler : MonoBehaviour
     {
         _timer = 0f;
         _waiting = true;
-        StartCoroutine(CheckTimeuot());
+        // A previous wait is stopped so only one coroutine adds to the timer.
+        if (_timeoutRoutine != null)
+            StopCoroutine(_timeoutRoutine);
+        _timeoutRoutine = StartCoroutine(CheckTimeuot());
     }
 
     /// <summary>
@@ -161,8 +165,7 @@ public class GooglePlayServicesHandler : MonoBehaviour
     {
         InitGPS();
 
-        // Already signed in means no request is made and the callback is left for the timeout to
-        // answer with false.
+        // Already signed in means no request is made and the callback is answered true at once.
         _autenticated = Social.Active.localUser.authenticated;
 
         if (!_autenticated)
@@ -192,6 +195,11 @@ public class GooglePlayServicesHandler : MonoBehaviour
                     _Ext_LoginCallback = null;
                 }
             });
+        }
+        else if (_Ext_LoginCallback != null)
+        {
+            _Ext_LoginCallback(true);
+            _Ext_LoginCallback = null;
         }
     }
     #endregion
@@ -257,8 +265,8 @@ public class GooglePlayServicesHandler : MonoBehaviour
 
             if (Social.Active.localUser.authenticated)
             {
-                // Arrays are sized to the requested row count; a player-centered page returning
-                // more scores would overrun them.
+                // Arrays are sized to the requested row count, then cut to the scores returned; a
+                // player-centered page returning more scores would overrun them.
                 string[] usersIds = new string[pRowCount];
                 sLeaderboardUserInfo[] usersInfo = new sLeaderboardUserInfo[pRowCount];
                 int i = 0;
@@ -281,6 +289,8 @@ public class GooglePlayServicesHandler : MonoBehaviour
                                 usersInfo[i].key = key;
                                 i++;
                             }
+                            Array.Resize(ref usersIds, i);
+                            Array.Resize(ref usersInfo, i);
 
                             // The index is reset so profiles land in the same slots as their
                             // scores, relying on users coming back in request order.
@@ -301,10 +311,14 @@ public class GooglePlayServicesHandler : MonoBehaviour
                         }
                        );
             }
+            else if (callback != null)
+                callback(new sLeaderboardUserInfo[0]);
         }
 
         else
         {
+            if (callback != null)
+                callback(new sLeaderboardUserInfo[0]);
         }
     }
 

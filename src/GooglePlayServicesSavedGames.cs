@@ -22,6 +22,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 	
 	float _timer = 0f;
 	bool _waiting = false;
+	Coroutine _timeoutRoutine = null;
 	
 	LoginDelegate _Ext_SaveCallback = null;
 	openSavedGameDelegate _Ext_openGameCallback = null;
@@ -34,13 +35,15 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 	
 	/// <summary>
 	/// All requests share one timer, so starting one restarts the countdown for any other pending
-	/// request.
+	/// request; a previous wait is stopped so only one coroutine adds to the timer.
 	/// </summary>
 	private void InitTimeout()
 	{
 		_timer = 0f;
 		_waiting = true;
-		StartCoroutine(CheckTimeuot());
+		if (_timeoutRoutine != null)
+			StopCoroutine(_timeoutRoutine);
+		_timeoutRoutine = StartCoroutine(CheckTimeuot());
 	}
 	
 	IEnumerator CheckTimeuot()

@@ -105,7 +105,7 @@ public class GuiAnimationSides : GUIAnimationController
 				vectorArray[i,1] = new Vector3(offset.x, goArray[i].transform.localPosition.y, goArray[i].transform.localPosition.z);
 				break;
 			case Direction.up:
-				offset =Vector3.up * (cameraSize.y + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.y)- Mathf.Abs(localBunds.max.y)));
+				offset =Vector3.up * (cameraSize.y + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.y)- Mathf.Abs(localBunds.min.y)));
 				vectorArray[i,1] = new Vector3(goArray[i].transform.localPosition.x, offset.y, goArray[i].transform.localPosition.z);
 				break;
 			case Direction.down:

@@ -88,6 +88,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 	private string _EventLabel = string.Empty;
 
 	private bool touchEnabled = true;
+	private Coroutine moveRoutine = null;
 
 	private Boolean updateSPOfferTime = false;
 	private DateTime expirationDTSP;
@@ -1327,11 +1328,10 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 			}
 		}
 
-		// StopCoroutine with a freshly built enumerator never matches the running one, so a tween
-		// already in flight keeps running alongside the new one. Both write the same anchor each
-		// frame until the older one finishes.
-		StopCoroutine(MoveToFixedPosition(anchor, posX, 1f));
-		StartCoroutine(MoveToFixedPosition(anchor, posX, 1f));
+		// A tween already in flight is stopped, so only one writes the anchor.
+		if (moveRoutine != null)
+			StopCoroutine(moveRoutine);
+		moveRoutine = StartCoroutine(MoveToFixedPosition(anchor, posX, 1f));
 	}
 
 	IEnumerator MoveToFixedPosition(GameObject _objectToMove, float _targetPosition, float _time = 1.0f)
@@ -1396,8 +1396,9 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 				_btnLeft.SetActive (false);
 			} 
 
-			StopCoroutine(MoveToFixedPosition(anchor, posX, 2f));
-			StartCoroutine(MoveToFixedPosition(anchor, posX, 2f));
+			if (moveRoutine != null)
+				StopCoroutine(moveRoutine);
+			moveRoutine = StartCoroutine(MoveToFixedPosition(anchor, posX, 2f));
 		}
 		// This is cleared on every press, even an ignored one. Arrows stay disabled until a tween
 		// completes or a drag occurs, which debounces rapid taps.
@@ -1441,8 +1442,9 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 				_btnRight.SetActive (false);
 			} 
 
-			StopCoroutine(MoveToFixedPosition(anchor, posX, 2f));
-			StartCoroutine(MoveToFixedPosition(anchor, posX, 2f));
+			if (moveRoutine != null)
+				StopCoroutine(moveRoutine);
+			moveRoutine = StartCoroutine(MoveToFixedPosition(anchor, posX, 2f));
 		}
 		touchEnabled = false;
 	}

@@ -263,16 +263,17 @@ public class ZombieStore : Market.Store
 		currencies[1].Stock = 0;
 		currencies[2].Stock  = 0; 
 		
+		// Give is called on the base class, so it skips this class's Save and notification; the
+		// change is written only on the next save.
+		base.Give(currencies[0], quantity * 250);
+
 		// Stock is set directly here, so listeners have to be told by hand.
 		if(OnCashChanged != null)
 		{
 			OnCashChanged(currencies[0]);
 			OnCashChanged(currencies[1]);
+			OnCashChanged(currencies[2]);
 		}
-			
-		// Give is called on the base class, so it skips this class's Save and notification; the
-		// change is written only on the next save.
-		base.Give(currencies[0], quantity * 250);
 	}
 	
 	public bool BuyCar( ePlayerCarType carType)
@@ -546,12 +547,13 @@ public class ZombieStore : Market.Store
     {
         byte[] dataClass = null;
 
-        // Mirrors Read without calling storage.Read, so it applies whatever storage already holds;
-        // the returned array is always null.
+        // Mirrors Read without calling storage.Read, so it applies whatever storage already holds.
+        // Stock is set to the saved quantity rather than added to it, so it can run on a started
+        // store; the store's cloud bytes are returned.
         foreach (Product p in cars)
         {
             Product savedP = storage.GetProduct(p.Id);
-            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity);
+            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity - p.Quantity);
 
             if (savedP.Equipped) this.Equip(p);
         }
@@ -559,7 +561,7 @@ public class ZombieStore : Market.Store
         foreach (Product p in weapons)
         {
             Product savedP = storage.GetProduct(p.Id);
-            this.Give(p, savedP.Quantity);
+            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity - p.Quantity);
 
             if (savedP.Equipped) this.Equip(p);
         }
@@ -567,7 +569,7 @@ public class ZombieStore : Market.Store
         foreach (Product p in currentWeaponUpgrades)
         {
             Product savedP = storage.GetProduct(p.Id);
-            this.Give(p, savedP.Quantity);
+            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity - p.Quantity);
 
             if (savedP.Equipped) this.Equip(p);
         }
@@ -575,7 +577,7 @@ public class ZombieStore : Market.Store
         foreach (Product p in currentCarUpgrades)
         {
             Product savedP = storage.GetProduct(p.Id);
-            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity);
+            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity - p.Quantity);
 
             if (savedP.Equipped) this.Equip(p);
         }
@@ -583,7 +585,7 @@ public class ZombieStore : Market.Store
         foreach (Product p in iapProducts)
         {
             Product savedP = storage.GetProduct(p.Id);
-            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity);
+            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity - p.Quantity);
 
             if (savedP.Equipped) this.Equip(p);
         }
@@ -591,16 +593,17 @@ public class ZombieStore : Market.Store
         foreach (ZombieProduct p in powerUps)
         {
             Product savedP = storage.GetProduct(p.Id);
-            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity);
+            if (savedP.Quantity > 0) this.Give(p, savedP.Quantity - p.Quantity);
         }
 
         foreach (Currency c in currencies)
         {
             Currency savedC = storage.GetCurrency(c.Id);
 
-            base.Give(c, savedC.Stock);
+            base.Give(c, savedC.Stock - c.Stock);
         }
 
+        dataClass = SerializeToByteArray();
         return dataClass;
     }
 

@@ -19,6 +19,8 @@ public class wrong : MonoBehaviour {
 	public void PlayWrongAnim(int anim)
 	{
 		_anim = anim;
+		if(currentCoroutine != null)
+			StopCoroutine(currentCoroutine);
 		currentCoroutine = StartCoroutine(SetColorCoroutine());
 		animCount = 2;
 	}

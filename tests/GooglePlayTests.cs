@@ -25,7 +25,7 @@ public class GooglePlayTests : SceneTest
 	}
 
 	[Fact]
-	public void LoginSignsInAndASecondLoginIsAnsweredFalseAfterTheTimeout()
+	public void LoginSignsInAndASecondLoginIsAnsweredTrueAtOnce()
 	{
 		List<bool> answers = new List<bool>();
 		Assert.False(Handler.Logued);
@@ -37,10 +37,9 @@ public class GooglePlayTests : SceneTest
 
 		Frames(800);
 		Handler.Login(answers.Add);
-		Frames(700);
-		Assert.Single(answers);
-		Frames(60);
-		Assert.Equal(new bool[] { true, false }, answers);
+		Assert.Equal(new bool[] { true, true }, answers);
+		Frames(760);
+		Assert.Equal(2, answers.Count);
 
 		Handler.PlayerStats.SetPlayerStatType(ePlayerStatType.highNPSpenders);
 		Handler.SingOut();
@@ -56,7 +55,8 @@ public class GooglePlayTests : SceneTest
 		Handler.ReportScore(500, "board");
 		Handler.ReportScore(900, "board");
 		sLeaderboardUserInfo[] rows = null;
-		Handler.GetLeaderboardDescriptions("board", 3, delegate(sLeaderboardUserInfo[] info) { rows = info; });
+		Handler.GetLeaderboardDescriptions("board", 5, delegate(sLeaderboardUserInfo[] info) { rows = info; });
+		Assert.Equal(3, rows.Length);
 		Assert.Equal(new string[] { "Champion", "Player One", "Rival" }, new string[] { rows[0].name, rows[1].name, rows[2].name });
 		Assert.Equal(900L, rows[1].points);
 		Assert.Equal(2, rows[1].rank);
@@ -69,7 +69,7 @@ public class GooglePlayTests : SceneTest
 		rows = null;
 		Assert.False(Handler.HasConnection());
 		Handler.GetLeaderboardDescriptions("board", 3, delegate(sLeaderboardUserInfo[] info) { rows = info; });
-		Assert.Null(rows);
+		Assert.Empty(rows);
 	}
 
 	[Fact]
@@ -210,9 +210,8 @@ public class GooglePlayTests : SceneTest
 		Frames(1);
 		Handler.SingOut();
 		savedGames.LoadSavedGame(delegate(bool ok) { answers.Add("signed out " + ok); });
-		Frames(700);
-		Assert.Equal(4, answers.Count);
-		Frames(60);
 		Assert.Equal("signed out False", answers[4]);
+		Frames(760);
+		Assert.Equal(5, answers.Count);
 	}
 }

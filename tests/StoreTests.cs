@@ -211,8 +211,9 @@ public class StoreTests : SceneTest
 		Assert.Equal(1f, Owned("CarF150"));
 		Assert.True(BxAds.GetInstance().adsRemoved);
 
-		Assert.Null(Store.ReadAll());
-		Assert.Equal(2f * 1950000f, Cash);
+		Assert.NotEmpty(Store.ReadAll());
+		Assert.Equal(1950000f, Cash);
+		Assert.Equal(3f, Owned("repairKit"));
 	}
 
 	[Fact]
