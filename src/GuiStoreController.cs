@@ -359,14 +359,14 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 		// This assumes storeProducts has at least two entries, because the highNPSpenders layout
 		// below indexes [0] and [1] directly. With the default multiplier of -2 and 6 products,
 		// the limit is -8, and a shown offer card adds one more page to make -10.
-		StoreLimit = (storeProducts.Length - 2) * ((float)StoreLimitMultiplier);
+		StoreLimit = (storeProducts.Length - 2) * StoreLimitMultiplier;
 
 		if (offerID != null && offerID != string.Empty) 
 		{
 			storeOffer.SetActive (true);
 			storeOffer.transform.localPosition = productPosition;
 			productPosition.x += productsSeparation;
-			StoreLimit += ((float)StoreLimitMultiplier);
+			StoreLimit += StoreLimitMultiplier;
 		} 
 		else 
 		{
@@ -459,7 +459,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 
 		// With one visible card the limit is 0, so the tab cannot scroll. With no visible cards
 		// the limit becomes +6, and Clamp then receives a minimum above its maximum.
-		OffersLimit = (_offersCount - 1) * ((float)OffersLimitMultiplier);
+		OffersLimit = (_offersCount - 1) * OffersLimitMultiplier;
 
 		productPosition = OffersAnchor.transform.position;
 		productPosition.x = 0;
@@ -1253,7 +1253,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 		else if(Store.activeSelf)
 		{
 			posLimit = StoreLimit;
-			mod = Mathf.Abs (((float)StoreLimitMultiplier));
+			mod = Mathf.Abs (StoreLimitMultiplier);
 			while(tempPosX > mod) tempPosX -= mod;
 			if(tempPosX >= mod / 2) 
 			{
@@ -1293,7 +1293,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 		else
 		{
 			posLimit = OffersLimit;
-			mod = Mathf.Abs (((float)OffersLimitMultiplier));
+			mod = Mathf.Abs (OffersLimitMultiplier);
 			while(tempPosX > mod) tempPosX -= mod;
 			if(tempPosX >= mod / 2) 
 			{

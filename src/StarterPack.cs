@@ -111,13 +111,13 @@ public class StarterPack : GuiBehaviour
 		minutes = BxAds.GetInstance().GetLanguageValue("lblMinutes");	
 		seconds = BxAds.GetInstance().GetLanguageValue("lblSeconds");
 
-		if ((int)availableTS.TotalHours >= 24)
+		if (availableTS.TotalHours >= 24)
 		{	
 			Starter1Text.text = availableTS.Days.ToString() + days + " " + availableTS.Hours.ToString() + hours + " ";
 			Starter2Text.text = availableTS.Days.ToString() + days + " " + availableTS.Hours.ToString() + hours + " ";
 			OfferText.text = availableTS.Days.ToString() + days + " " + availableTS.Hours.ToString() + hours + " ";
 		}
-		else if ((int)availableTS.TotalMinutes >= 60)
+		else if (availableTS.TotalMinutes >= 60)
 		{
 			Starter1Text.text = availableTS.Hours.ToString() + hours + " " + availableTS.Minutes.ToString() + minutes + " ";
 			Starter2Text.text = availableTS.Hours.ToString() + hours + " " + availableTS.Minutes.ToString() + minutes + " ";
@@ -145,7 +145,7 @@ public class StarterPack : GuiBehaviour
 		if (updateOfferTime)
 		{
 			availableTS = expirationDT - System.DateTime.Now;
-			if ((int)availableTS.TotalMinutes >= 60)
+			if (availableTS.TotalMinutes >= 60)
 			{
 				Starter1Text.text = availableTS.Hours.ToString() + hours + " " + availableTS.Minutes.ToString() + minutes + " ";
 				Starter2Text.text = availableTS.Hours.ToString() + hours + " " + availableTS.Minutes.ToString() + minutes + " ";
@@ -201,24 +201,24 @@ public class StarterPack : GuiBehaviour
 	void btn_starter1OnClick()
 	{
 		AudioController.instance.PlayButtonSound();
-		ZombieStore.instance.BuyInapp("starterPack1", new TransactionHandler(OnPurchaseSuccess));
+		ZombieStore.instance.BuyInapp("starterPack1", OnPurchaseSuccess);
 	}
 
 	void btn_starter2OnClick()
 	{
 		AudioController.instance.PlayButtonSound();
-		ZombieStore.instance.BuyInapp("starterPack2", new TransactionHandler(OnPurchaseSuccess));
+		ZombieStore.instance.BuyInapp("starterPack2", OnPurchaseSuccess);
 	}
 
 	void btn_buy_offerOnClick()
 	{
 		AudioController.instance.PlayButtonSound();
-		ZombieStore.instance.BuyInapp(offerID, new TransactionHandler(OnPurchaseSuccess));
+		ZombieStore.instance.BuyInapp(offerID, OnPurchaseSuccess);
 	}
 	void btn_buy_bundleOnClick()
 	{
 		AudioController.instance.PlayButtonSound();
-		ZombieStore.instance.BuyInapp("bundlePack", new TransactionHandler(OnPurchaseSuccess));
+		ZombieStore.instance.BuyInapp("bundlePack", OnPurchaseSuccess);
 	}
 
 	void AcceptConfirmOnClick()
