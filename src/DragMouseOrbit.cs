@@ -62,9 +62,7 @@ public class DragMouseOrbit : MonoBehaviour {
 
 			rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
 
-			Quaternion fromRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y, 0);
 			Quaternion toRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-			Quaternion rotation = toRotation;
 			// Zoom in/out with touch
 			if (Input.touchCount == 2)
 			{
@@ -97,9 +95,9 @@ public class DragMouseOrbit : MonoBehaviour {
 			}
 
 			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
-			Vector3 position = rotation * negDistance + target.position;
+			Vector3 position = toRotation * negDistance + target.position;
 			
-			transform.rotation = rotation;
+			transform.rotation = toRotation;
 			transform.position = position;
 			
 			// Velocity decays toward zero every frame, so the orbit keeps gliding briefly after a
@@ -126,10 +124,6 @@ public class DragMouseOrbit : MonoBehaviour {
 	{
 		foreach(Touch t in Input.touches)
 		{
-			
-			Vector3 position = Vector3.zero;
-			position.x = t.position.x ;
-			position.y = t.position.y ;
 			
 			if (t.phase == TouchPhase.Moved)
 			{

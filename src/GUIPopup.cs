@@ -96,7 +96,6 @@ public class GUIPopup : GuiBehaviour
 			textMesh.gameObject.SetActive (true);
 
 			backgroundTransform.localScale = new Vector3 (scale, scale, scale);
-			float localMin = backgroundTransform.GetComponent<SpriteRenderer>().bounds.min.y;
 
 			// With cancel shown, accept sits at the left slot and cancel at the right. Otherwise
 			// accept sits alone at singleButtonPos.
@@ -160,7 +159,6 @@ public class GUIPopup : GuiBehaviour
 			textMesh.gameObject.SetActive (true);
 
 			backgroundTransform.localScale = new Vector3 (scale, scale, scale);
-			float localMin = backgroundTransform.GetComponent<SpriteRenderer>().bounds.min.y;
 
 			if(showCancel)
 			{

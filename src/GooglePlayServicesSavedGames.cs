@@ -222,7 +222,6 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 				//BINARY SAVE / LOAD GAME BLOCK
 				
 				string dateString = reader.ReadString();
-				DateTime date = Configuration.Instance.DateTimeParse(dateString);
 				int lenght = reader.ReadInt32();
 				_savedGameData.StoreData = reader.ReadBytes(lenght);
 				lenght = reader.ReadInt32();

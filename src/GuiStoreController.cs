@@ -898,13 +898,6 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 		tempPosition.z = 0.5f;
 		PowerUpButton.transform.localPosition = tempPosition;
 
-		// This count includes the video card and the offer card, if any, but nothing reads it.
-		int i = storeProducts.Length + 1;
-		if(storeOffer.activeSelf)
-		{
-			i++;
-		}
-
 		PowerUps.SetActive (false);
 		Offers.SetActive(false);
 
@@ -1338,7 +1331,6 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 	{
 		float time = _time;
 		float initialPosition = _objectToMove.transform.localPosition.x;
-		float targetPosition = _targetPosition;
 
 		while(time > 0.0f)
 		{
@@ -1350,7 +1342,7 @@ public class GuiStoreController : GuiBehaviour, IBXListener
 			// The arguments are reversed on purpose: as time falls toward 0 the result moves from
 			// the initial position to the target. The last step can overshoot below 0, which
 			// clamps to exactly the target.
-			_objectToMove.transform.localPosition = new Vector3(Mathf.Lerp(targetPosition, initialPosition, time), _objectToMove.transform.localPosition.y, _objectToMove.transform.localPosition.z);
+			_objectToMove.transform.localPosition = new Vector3(Mathf.Lerp(_targetPosition, initialPosition, time), _objectToMove.transform.localPosition.y, _objectToMove.transform.localPosition.z);
 			
 			yield return null;
 		}

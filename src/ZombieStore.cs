@@ -295,11 +295,8 @@ public class ZombieStore : Market.Store
 	/// </summary>
 	public bool ConsumePowerup(string productID, int q)
 	{
-		bool returnValue = false;
 		ZombieProduct product = FindProduct(productID) as ZombieProduct;
-		returnValue =  this.Take(product, q);
-		
-		return returnValue;
+		return this.Take(product, q);
 	}
 	
 	public Market.TransactionVirtual BuyCarUpgrade(ePlayerCarType carType, eCarUpgradeType upgradeType)
@@ -545,8 +542,6 @@ public class ZombieStore : Market.Store
     //******************************************************************** 
     public byte[] ReadAll()
     {
-        byte[] dataClass = null;
-
         // Mirrors Read without calling storage.Read, so it applies whatever storage already holds.
         // Stock is set to the saved quantity rather than added to it, so it can run on a started
         // store; the store's cloud bytes are returned.
@@ -603,8 +598,7 @@ public class ZombieStore : Market.Store
             base.Give(c, savedC.Stock - c.Stock);
         }
 
-        dataClass = SerializeToByteArray();
-        return dataClass;
+        return SerializeToByteArray();
     }
 
 
@@ -976,8 +970,6 @@ public class ZombieStore : Market.Store
 		
 		foreach(ZombieProduct p in powerUps)
 		{
-			Product savedP = this.storage.GetProduct(p.Id);
-			
 			System.Collections.Generic.Dictionary<string,string>	pData	= storage.GetProduct(p.Id);
 			if ( pData != null )
 			{
