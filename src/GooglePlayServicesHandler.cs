@@ -122,14 +122,14 @@ public class GooglePlayServicesHandler : MonoBehaviour
         // A previous wait is stopped so only one coroutine adds to the timer.
         if (_timeoutRoutine != null)
             StopCoroutine(_timeoutRoutine);
-        _timeoutRoutine = StartCoroutine(CheckTimeuot());
+        _timeoutRoutine = StartCoroutine(CheckTimeout());
     }
 
     /// <summary>
     /// Polls once per frame; after the timeout the login callback gets false and is cleared, so a
     /// late sign-in answer cannot call it again.
     /// </summary>
-    IEnumerator CheckTimeuot()
+    IEnumerator CheckTimeout()
     {
         while (_waiting)
         {

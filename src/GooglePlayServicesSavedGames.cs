@@ -43,10 +43,10 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 		_waiting = true;
 		if (_timeoutRoutine != null)
 			StopCoroutine(_timeoutRoutine);
-		_timeoutRoutine = StartCoroutine(CheckTimeuot());
+		_timeoutRoutine = StartCoroutine(CheckTimeout());
 	}
 	
-	IEnumerator CheckTimeuot()
+	IEnumerator CheckTimeout()
 	{
 		while (_waiting)
 		{
@@ -222,10 +222,10 @@ public class GooglePlayServicesSavedGames : MonoBehaviour
 				//BINARY SAVE / LOAD GAME BLOCK
 				
 				string dateString = reader.ReadString();
-				int lenght = reader.ReadInt32();
-				_savedGameData.StoreData = reader.ReadBytes(lenght);
-				lenght = reader.ReadInt32();
-				_savedGameData.ConfigurationData = reader.ReadBytes(lenght);
+				int length = reader.ReadInt32();
+				_savedGameData.StoreData = reader.ReadBytes(length);
+				length = reader.ReadInt32();
+				_savedGameData.ConfigurationData = reader.ReadBytes(length);
 				
 				ProcessSavedData(_savedGameData);
 				if (_Ext_loadCallback != null)

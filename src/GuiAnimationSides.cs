@@ -68,7 +68,7 @@ public class GuiAnimationSides : GUIAnimationController
 		for(int i = 0; i < goArray.Length; ++i)
 		{
 			vectorArray[i,0] = goArray[i].transform.localPosition;
-			Bounds localBunds=new Bounds();
+			Bounds localBounds=new Bounds();
 
 			Renderer[] rnds = goArray[i].GetComponentsInChildren<Renderer>(true);
 			// The first included renderer seeds the bounds, so Encapsulate does not start from a
@@ -78,7 +78,7 @@ public class GuiAnimationSides : GUIAnimationController
 			{
 				if(excludeRenderers!=null && !excludeRenderers.Contains(rnds[j]))
 				{
-					localBunds=rnds[j].bounds;
+					localBounds=rnds[j].bounds;
 					break;
 				}
 			}
@@ -87,7 +87,7 @@ public class GuiAnimationSides : GUIAnimationController
 			{
 				if(excludeRenderers!=null && !excludeRenderers.Contains(rnds[j]))
 				{
-					localBunds.Encapsulate(rnds[j].bounds);
+					localBounds.Encapsulate(rnds[j].bounds);
 				}
 			}
 			
@@ -97,19 +97,19 @@ public class GuiAnimationSides : GUIAnimationController
 				// Half the screen width plus the gap between the pivot and the bounds edge. For
 				// example, 8.89 + |6 − 4| = 10.89, so x becomes −10.89. Only the axis of travel
 				// changes.
-				Vector3 offset=Vector3.left * (cameraSize.x + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.x)- Mathf.Abs(localBunds.max.x)));
+				Vector3 offset=Vector3.left * (cameraSize.x + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.x)- Mathf.Abs(localBounds.max.x)));
 				vectorArray[i,1] = new Vector3(offset.x, goArray[i].transform.localPosition.y, goArray[i].transform.localPosition.z);
 				break;
 			case Direction.right:
-				offset = Vector3.right * (cameraSize.x + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.x)- Mathf.Abs(localBunds.min.x)));
+				offset = Vector3.right * (cameraSize.x + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.x)- Mathf.Abs(localBounds.min.x)));
 				vectorArray[i,1] = new Vector3(offset.x, goArray[i].transform.localPosition.y, goArray[i].transform.localPosition.z);
 				break;
 			case Direction.up:
-				offset =Vector3.up * (cameraSize.y + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.y)- Mathf.Abs(localBunds.min.y)));
+				offset =Vector3.up * (cameraSize.y + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.y)- Mathf.Abs(localBounds.min.y)));
 				vectorArray[i,1] = new Vector3(goArray[i].transform.localPosition.x, offset.y, goArray[i].transform.localPosition.z);
 				break;
 			case Direction.down:
-				offset = Vector3.down * (cameraSize.y + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.y)- Mathf.Abs(localBunds.max.y)));
+				offset = Vector3.down * (cameraSize.y + Mathf.Abs(Mathf.Abs(goArray[i].transform.localPosition.y)- Mathf.Abs(localBounds.max.y)));
 				vectorArray[i,1] = new Vector3(goArray[i].transform.localPosition.x, offset.y, goArray[i].transform.localPosition.z);
 				break;
 			}
